@@ -188,7 +188,7 @@ public class HeroChange : MonoBehaviour {
                     else {
                         trialed.SetActive(true);
                         trialLock.SetActive(false);
-                        trialBtn.enabled = false;
+                        trialBtn.interactable = false;
                     }
                 }
                 else {
@@ -297,12 +297,12 @@ public class HeroChange : MonoBehaviour {
     }
 
     /// <summary>
-    /// Instantly shifts every model left by gemMoveX times index, e.g. index 2 moves each by 900,
+    /// Instantly places model i at gemMoveX * (i - index), so the index model sits at 0,
     /// and scales only that one up.
     /// </summary>
     public void GemsMoveTo(int index) {
         for (int i = 0; i < gemsModelList.Length; i++) {
-            gemsModelList[i].DOLocalMoveX(gemsModelList[i].anchoredPosition.x - gemMoveX * index,
+            gemsModelList[i].DOLocalMoveX(gemMoveX * (i - index),
                 0f);
             if (index == i) {
                 gemsModelList[i].DOScale(new Vector3(120, 120, 120), 0f);

@@ -90,7 +90,7 @@ public class OFFLineBouns : MonoBehaviour {
     /// </summary>
     public void OffLineRewardCallBack() {
         adReward.GetComponent<Button>().interactable = false;
-        adReward.transform.Find("Block").gameObject.SetActive(true);
+        adReward.transform.Find("Black").gameObject.SetActive(true);
 
         if (rewardMoney * 3 < double.MaxValue) {
             rewardMoney = rewardMoney * 3f;

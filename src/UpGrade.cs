@@ -144,12 +144,9 @@ public class UpGrade : MonoBehaviour
         // The 4 is fixed and must match tips and the skill switches below.
         for (int i = 0; i < 4; i++)
         {
-            if (GlobalVariable.player.playerCoins >= GetUpGradePrice(i))
+            if (GlobalVariable.player.playerCoins >= GetUpGradePrice(i) && GetPlayerLevel(i) != "MAX")
             {
-                // A skill at MAX keeps whatever tip state it already had when coins are enough;
-                // the tip is not cleared here.
-                if (GetPlayerLevel(i) != "MAX")
-                    tips[i].SetActive(true);
+                tips[i].SetActive(true);
             }
             else
             {

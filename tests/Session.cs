@@ -33,6 +33,14 @@ public class Session
         if (toMenu) Do("wait 4", "tap Start", "wait 1");
     }
 
+    /// <summary>A player who comes back with this saved progress.</summary>
+    public void Saved(Action<PlayerData> change)
+    {
+        change(GlobalVariable.player);
+        GameDataManger.SetPlayerInfo();
+        Restart();
+    }
+
     public void Restart(params string[] commands)
     {
         Player.Quit();

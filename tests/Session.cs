@@ -22,6 +22,7 @@ public class Session
         AdNetwork.interstitialShown = 0;
         StoreBilling.paysNextPurchase = false;
         Leaderboard.scores.Clear();
+        Analytics.events.Clear();
         Start(toMenu);
     }
 

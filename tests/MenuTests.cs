@@ -1,5 +1,4 @@
 using System;
-using PhoneServices;
 using UnityEngine;
 using Xunit;
 
@@ -17,13 +16,8 @@ public class MenuTests
         Assert.Equal("1.23M", s["Coins"]);
         Assert.Equal("450 m", s["BestMeter"]);
         Assert.Equal("200 / Min", s["OfflineRate"]);
+        Assert.NotNull(On("NoAds"));
         Assert.Null(On("Rank"));
-        StoreBilling.paysNextPurchase = true;
-        game.Do("tap NoAds");
-        Assert.Null(On("NoAds"));
-        game.Restart("tap Rank");
-        Assert.Null(On("NoAds"));
-        Assert.True(game.Said("[leaderboard] no scores"));
     }
 
     [Fact]

@@ -106,10 +106,10 @@ public static class Player
         Engine.Log("[host] no button to tap: " + name);
     }
 
-    /// <summary>Shrunk to nothing (the scripts hide tips and panels by scale) counts as not shown.</summary>
-    static bool Visible(Transform t)
+    /// <summary>Shrunk to nothing, or slid above the top edge it is anchored to, counts as not shown.</summary>
+    static bool Visible(RectTransform t)
     {
-        return t == null || (t.localScale.x != 0 && t.localScale.y != 0 && Visible(t.parent));
+        return t == null || (t.localScale.x != 0 && t.localScale.y != 0 && !(t.anchorMin.y == 1 && t.anchoredPosition.y > 0) && Visible((RectTransform)t.parent));
     }
 
     static float Number(string word)

@@ -143,6 +143,7 @@ public static class Scenes
 
         // Messages.
         game.gameMessage = Obj("GameMessage", canvas).transform;
+        game.gameMessage.anchorMin = game.gameMessage.anchorMax = new Vector2(0.5f, 1);
         game.gameMessage.anchoredPosition = new Vector2(0, 60);
         Label("Text", game.gameMessage.gameObject);
         game.gameStatusTips = Label("StatusTips", canvas);

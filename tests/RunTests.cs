@@ -33,9 +33,10 @@ public class RunTests
         Assert.Equal("400 m", game.Show("tap Play")["Distance"]);
         Assert.Equal(3, GlobalVariable.currentGameLevel);
         Assert.Equal("410 m", game.Show("down 360 640", "wait 5")["Distance"]);
-        var shown = game.Show("wait 113");
+        game.Do("wait 100");
+        Until(game, () => GlobalVariable.currentGameLevel == 4);
+        var shown = game.Show("wait 0.5");
         Assert.StartsWith("60", shown["Distance"]);
-        Assert.Equal(4, GlobalVariable.currentGameLevel);
         Assert.Equal("Reach <color=#00FF00>200</color> m completed!", shown["GameMessage/Text"]);
     }
 

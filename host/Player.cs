@@ -81,6 +81,10 @@ public static class Player
                     Text text = go.GetComponent<Text>();
                     if (text != null && text.enabled && text.text.Length > 0 && text.color.a > 0 && Visible(go.transform))
                         Engine.Log((go.name == "Text" ? go.transform.parent.name + "/" : "") + go.name + ": " + text.text.Replace("\n", " "));
+                    // A picture that is not a button's, such as the unlocked gem or a switch, by its sprite's name.
+                    Image image = go.GetComponent<Image>();
+                    if (image != null && image.sprite != null && go.GetComponent<Button>() == null && Visible(go.transform))
+                        Engine.Log(go.name + ": [" + image.sprite.name + "]");
                 }
                 break;
             case "quit":

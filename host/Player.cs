@@ -76,7 +76,7 @@ public static class Player
                 Engine.Step();
                 break;
             case "show":
-                foreach (GameObject go in Engine.AllObjects(true))
+                foreach (GameObject go in Engine.AllObjects())
                 {
                     Text text = go.GetComponent<Text>();
                     if (text != null && text.enabled && text.text.Length > 0 && text.color.a > 0 && Visible(go.transform))
@@ -98,7 +98,7 @@ public static class Player
 
     static void Tap(string name)
     {
-        foreach (GameObject go in Engine.AllObjects(true))
+        foreach (GameObject go in Engine.AllObjects())
         {
             Button button = go.GetComponent<Button>();
             if (button != null && go.name == name && Engine.Tap(button))

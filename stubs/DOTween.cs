@@ -117,11 +117,6 @@ namespace DG.Tweening
             return Add(new Sequence());
         }
 
-        public static Tweener To(Func<float> g, Action<float> s, float e, float d)
-        {
-            return F(s, g, s, e, d);
-        }
-
         public static Tweener To(Func<Color> g, Action<Color> s, Color e, float d)
         {
             return Make(s, g, s, e, d, Color.Lerp);

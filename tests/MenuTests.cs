@@ -4,7 +4,7 @@ using Xunit;
 
 public class MenuTests
 {
-    static GameObject On(string name) => Engine.AllObjects(true).Find(g => g.name == name);
+    static GameObject On(string name) => Engine.AllObjects().Find(g => g.name == name);
     static int Rows(string list) => On(list).transform.childCount;
 
     [Fact]

@@ -11,7 +11,7 @@ public class ResultTests
         return done();
     }
 
-    static bool Shown(string name) => Engine.AllObjects(true).Any(g => g.name == name);
+    static bool Shown(string name) => Engine.AllObjects().Any(g => g.name == name);
 
     [Fact]
     public void BossAt80mThenEvery100mLeavesABox()

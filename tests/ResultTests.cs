@@ -5,12 +5,6 @@ using Xunit;
 
 public class ResultTests
 {
-    static bool Until(Session game, Func<bool> done, float seconds)
-    {
-        for (int i = 0; i < seconds * 30 && !done(); i++) game.Do("wait 0.0333");
-        return done();
-    }
-
     static bool Shown(string name) => Engine.AllObjects().Any(g => g.name == name);
 
     [Fact]
@@ -19,21 +13,21 @@ public class ResultTests
         Session game = new Session();
         game.Saved(p => p.playerDamageLevel = 50);
         game.Do("tap Play", "down 360 640");
-        Assert.True(Until(game, () => GlobalVariable.isBossFight, 45));
+        Assert.True(game.Until(() => GlobalVariable.isBossFight, 45));
         Assert.False(Shown("Monster(Clone)"));
-        Assert.True(Until(game, () => Shown("Boss(Clone)"), 3));
+        Assert.True(game.Until(() => Shown("Boss(Clone)"), 3));
         Assert.Equal("80 m", game.Show()["Distance"]);
         Assert.Equal(66, Camera.main.fieldOfView);
 
-        Assert.True(Until(game, () => GlobalVariable.achievement.achievement_boss == 1, 10));
-        Assert.True(Until(game, () => Shown("Box(Clone)"), 3));
+        Assert.True(game.Until(() => GlobalVariable.achievement.achievement_boss == 1, 10));
+        Assert.True(game.Until(() => Shown("Box(Clone)"), 3));
         Assert.False(GlobalVariable.isBossFight);
-        Assert.True(Until(game, () => GlobalVariable.achievement.achievement_box == 1, 20));
+        Assert.True(game.Until(() => GlobalVariable.achievement.achievement_box == 1, 20));
         game.Do("show");
         Assert.True(game.Said("DeadTipsCoins(Clone)/Text: +100"));
-        Assert.True(Until(game, () => Shown("Monster(Clone)"), 5));
+        Assert.True(game.Until(() => Shown("Monster(Clone)"), 5));
 
-        Assert.True(Until(game, () => GlobalVariable.isBossFight, 60));
+        Assert.True(game.Until(() => GlobalVariable.isBossFight, 60));
         Assert.Equal("180 m", game.Show()["Distance"]);
     }
 
@@ -43,7 +37,7 @@ public class ResultTests
         Session game = new Session();
         GameObject result = GameManage.Instance.settlement;
         game.Do("tap Play");
-        Assert.True(Until(game, () => result.activeSelf, 25));
+        Assert.True(game.Until(() => result.activeSelf, 25));
         Assert.True(game.Said("[leaderboard] submit 31"));
         var shown = game.Show();
         Assert.Equal("31 m", shown["RoundMeter"]);
@@ -69,7 +63,7 @@ public class ResultTests
         game.log.Clear();
         game.Do("tap Play");
         result = GameManage.Instance.settlement;
-        Assert.True(Until(game, () => result.activeSelf, 25));
+        Assert.True(game.Until(() => result.activeSelf, 25));
         shown = game.Show();
         Assert.Equal("31 m", shown["RoundMeter"]);
         Assert.Equal("390 m", shown["Best"]);
@@ -84,7 +78,7 @@ public class ResultTests
         Session game = new Session();
         game.Saved(p => { p.gameMeter = 990; p.playerDamageLevel = 50; });
         game.Do("tap Play", "down 360 640");
-        Assert.True(Until(game, () => GlobalVariable.currentGameLevel == 6, 120));
+        Assert.True(game.Until(() => GlobalVariable.currentGameLevel == 6, 120));
         Assert.Equal("New Gem Unlock", game.Show("wait 0.5")["GameEvent/Text"]);
 
         game.Do("up", "tap Pause", "wait 1", "tap Home", "wait 1");

@@ -6,12 +6,6 @@ using Xunit;
 
 public class RunTests
 {
-    static void Until(Session game, Func<bool> done)
-    {
-        for (int i = 0; i < 1800 && !done(); i++) game.Do("wait 0.03");
-        Assert.True(done());
-    }
-
     static Transform Item(string name)
     {
         Transform pool = GameManage.Instance.itemPool.transform;
@@ -34,7 +28,7 @@ public class RunTests
         Assert.Equal(3, GlobalVariable.currentGameLevel);
         Assert.Equal("410 m", game.Show("down 360 640", "wait 5")["Distance"]);
         game.Do("wait 100");
-        Until(game, () => GlobalVariable.currentGameLevel == 4);
+        Assert.True(game.Until(() => GlobalVariable.currentGameLevel == 4));
         var shown = game.Show("wait 0.5");
         Assert.StartsWith("60", shown["Distance"]);
         Assert.Equal("Reach <color=#00FF00>200</color> m completed!", shown["GameMessage/Text"]);
@@ -101,14 +95,14 @@ public class RunTests
         Assert.True(hero.attack_light.activeSelf);
         Assert.Equal(1, hero.rune_meterial.color.a);
 
-        Until(game, () => GlobalVariable.coinsFeastStatus);
+        Assert.True(game.Until(() => GlobalVariable.coinsFeastStatus));
         game.Do("up", "wait 4.9");
         Assert.True(GlobalVariable.coinsFeastStatus);
         game.Do("wait 0.2");
         Assert.False(GlobalVariable.coinsFeastStatus);
 
         game.Do("down 360 640");
-        Until(game, () => hero.lighting.activeSelf && hero.attack_light.activeSelf);
+        Assert.True(game.Until(() => hero.lighting.activeSelf && hero.attack_light.activeSelf));
         float fill = bar.fillAmount;
         game.Do("wait 4.8");
         Assert.Equal(fill, bar.fillAmount);
@@ -123,22 +117,22 @@ public class RunTests
         Session game = new Session();
         game.Do("tap Play");
         Assert.Null(Item("BestLine"));
-        Until(game, () => Item("Sprite") != null);
-        Until(game, () => Item("Sprite") == null);
+        Assert.True(game.Until(() => Item("Sprite") != null));
+        Assert.True(game.Until(() => Item("Sprite") == null));
         Assert.Equal(0, GlobalVariable.achievement.achievement_sprite);
 
         game.Do("down 360 640");
-        Until(game, () => GlobalVariable.achievement.achievement_sprite == 1);
+        Assert.True(game.Until(() => GlobalVariable.achievement.achievement_sprite == 1));
         var shown = game.Show("wait 0.5");
         Assert.Contains(shown["StatusTips"], new[] { "SUPER LIGHT", "COINS FEAST" });
         Assert.Equal("Catch <color=#00FF00>1</color> sprites completed!", shown["GameMessage/Text"]);
 
-        Until(game, () => GlobalVariable.achievement.achievement_rune == 1);
+        Assert.True(game.Until(() => GlobalVariable.achievement.achievement_rune == 1));
         Assert.Equal("+20", game.Show()["DeadTipsCoins(Clone)/Text"]);
         Assert.Equal(-30 + (200 - GameManage.Instance.GetMeter()) / 4, Item("CheckPoint").position.z, 0.1);
 
         game.Do("up");
-        Until(game, () => GlobalVariable.isGameOver);
+        Assert.True(game.Until(() => GlobalVariable.isGameOver));
         Assert.Equal(-30, Item("DeadLine").position.z, 3);
         game.Do("wait 3.5", "tap Home", "tap Play");
         Assert.Equal(-30 + GlobalVariable.player.gameMeter / 4f, Item("BestLine").position.z, 0.1);

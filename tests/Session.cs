@@ -63,6 +63,13 @@ public class Session
         return log.Select(l => l.Split(": ", 2)).GroupBy(p => p[0]).ToDictionary(g => g.Key, g => g.First()[1]);
     }
 
+    /// <summary>Lets the game run frame by frame until the condition holds, at most that many seconds.</summary>
+    public bool Until(Func<bool> done, float seconds = 60)
+    {
+        for (int i = 0; i < seconds * 30 && !done(); i++) Do("wait 0.0333");
+        return done();
+    }
+
     public bool Said(string text)
     {
         return log.Any(l => l.Contains(text));

@@ -47,7 +47,7 @@ public static class Config
 {
     public static List<HeroProperty> heroProperty = new List<HeroProperty>
     {
-        new HeroProperty { heroName = "Ghost Hunter", heroLevel = Quality.Common }
+        new HeroProperty { heroName = "Hunter", heroLevel = Quality.Common }
     };
 
     public static List<GemProperty> gemProperty = new List<GemProperty>

@@ -65,6 +65,7 @@ public class FreeCoins : MonoBehaviour
         if (!ADInterface.GetVideoAdStatus()) 
         {
             GameManage.Instance.ShowGameTips();
+            return;
         }
         ADInterface.ShowVideoAD("FreeCoins");
     }

@@ -319,12 +319,12 @@ public class HeroChange : MonoBehaviour {
     }
 
     /// <summary>
-    /// The video is requested even when the status check fails; the tip is shown first in that
-    /// case.
+    /// Without a loaded video only the tip is shown and no video is requested.
     /// </summary>
     public void Trail() {
         if (!ADInterface.GetVideoAdStatus()) {
             GameManage.Instance.ShowGameTips();
+            return;
         }
 
         ADInterface.ShowVideoAD("Tiral");

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using DG.Tweening;
 
@@ -215,11 +216,11 @@ public class HeroController : MonoBehaviour {
     {
         // The config values use "x#y". The range grows linearly with the distance level, and level
         // 1 gives the base size.
-        float x = float.Parse(Config.playerProperty.initialAttackRangeValue.Split('#')[0]);
-        float y = float.Parse(Config.playerProperty.initialAttackRangeValue.Split('#')[1]);
+        float x = float.Parse(Config.playerProperty.initialAttackRangeValue.Split('#')[0], CultureInfo.InvariantCulture);
+        float y = float.Parse(Config.playerProperty.initialAttackRangeValue.Split('#')[1], CultureInfo.InvariantCulture);
 
-        float inX = float.Parse(Config.playerProperty.upgradeAttackRangeValue.Split('#')[0]);
-        float inY = float.Parse(Config.playerProperty.upgradeAttackRangeValue.Split('#')[1]);
+        float inX = float.Parse(Config.playerProperty.upgradeAttackRangeValue.Split('#')[0], CultureInfo.InvariantCulture);
+        float inY = float.Parse(Config.playerProperty.upgradeAttackRangeValue.Split('#')[1], CultureInfo.InvariantCulture);
         attack_light.transform.localScale = new Vector3(x + inX * (GlobalVariable.player.playerDisatanceLevel - 1), y + inY * (GlobalVariable.player.playerDisatanceLevel - 1), 3);
 
         // A nonzero trial gem overrides the equipped gem. Because of this, gem 0 can never be used

@@ -79,6 +79,7 @@ public class OFFLineBouns : MonoBehaviour {
     public void GetTripleReward() {
         if (!ADInterface.GetVideoAdStatus()) {
             GameManage.Instance.ShowGameTips();
+            return;
         }
 
         ADInterface.ShowVideoAD("OffLineTriple");

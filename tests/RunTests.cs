@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -37,6 +38,7 @@ public class RunTests
     [Fact]
     public void FingerInTheBandLightsSwipeTurnsAndRangeGrowsWithLevel()
     {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Session game = new Session();
         game.Saved(p => p.playerDisatanceLevel = 11);
         game.Do("tap Play", "tap Damage", "down 360 100");

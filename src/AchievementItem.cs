@@ -23,9 +23,9 @@ public class AchievementItem : MonoBehaviour
     public Image achievementProgress;
 
     //显示在对应版块
-    private Transform claimParnet;
-    private Transform inProgressParnet;
-    private Transform completedParnet;
+    private Transform claimParent;
+    private Transform inProgressParent;
+    private Transform completedParent;
 
     //固定的成就属性
     private string achievement_id = null;
@@ -66,9 +66,9 @@ public class AchievementItem : MonoBehaviour
         this.completedReward = reward;
         this.achievementType = type;
         //根据状态分配层级
-        this.claimParnet = ready;
-        this.inProgressParnet = inProgress;
-        this.completedParnet = completed;
+        this.claimParent = ready;
+        this.inProgressParent = inProgress;
+        this.completedParent = completed;
         //创建描述
         achievementDesc.text = achievement_desc.Replace("#", "<color=#00FF00>" + completedCondition + "</color>");
         //创建奖励
@@ -88,7 +88,7 @@ public class AchievementItem : MonoBehaviour
                 inProgress.SetActive(false);
                 completed.SetActive(false);
                 claim.SetActive(true);
-                transform.SetParent(claimParnet);
+                transform.SetParent(claimParent);
             }
             else
             {
@@ -96,14 +96,14 @@ public class AchievementItem : MonoBehaviour
                 coins.SetActive(false);
                 completed.SetActive(true);
                 claim.SetActive(false);
-                transform.SetParent(completedParnet);
+                transform.SetParent(completedParent);
             }
         }
         else {
             inProgress.SetActive(true);
             completed.SetActive(false);
             claim.SetActive(false);
-            transform.SetParent(inProgressParnet);
+            transform.SetParent(inProgressParent);
             int _currentValue = 0;
             switch (achievementType) 
             {

@@ -60,10 +60,10 @@ public class Achievements : MonoBehaviour
     }
 
     //奖励协程逻辑
-    public IEnumerator ClaimReward(Transform childTransfrom) 
+    public IEnumerator ClaimReward(Transform childTransform) 
     {
         // The particle object is moved under the claimed item so the burst plays at that row.
-        getCoinsAnimation.transform.SetParent(childTransfrom);
+        getCoinsAnimation.transform.SetParent(childTransform);
         getCoinsAnimation.GetComponent<RectTransform>().anchorMin = new Vector2(1,0.5f);
         getCoinsAnimation.GetComponent<RectTransform>().anchorMax = new Vector2(1, 0.5f);
         getCoinsAnimation.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(-100, 0, -720);
@@ -71,6 +71,6 @@ public class Achievements : MonoBehaviour
         // The row stays in the claim list for one second while the effect plays, then moves to
         // completed.
         yield return new WaitForSeconds(1);
-        childTransfrom.SetParent(completed);
+        childTransform.SetParent(completed);
     }
 }

@@ -39,10 +39,10 @@ public class FreeCoins : MonoBehaviour
         //计算效果
         int level = (GlobalVariable.player.playerDamageLevel + GlobalVariable.player.playerDisatanceLevel + GlobalVariable.player.playerTimeLevel + GlobalVariable.player.playerCritLevel - 4);
         float baseLevel;
-        int leveCount = level / 20;
+        int levelCount = level / 20;
         // The growth rate drops 0.02 for every 20 levels and stops at 1.02. For example, level 40
         // gives 1.16, so the reward is 200 * 1.16^40.
-        baseLevel = 1.2f - 0.02f * leveCount;  //伤害、防御、攻速、暴击每升20级 增长率降低0.02
+        baseLevel = 1.2f - 0.02f * levelCount;  //伤害、防御、攻速、暴击每升20级 增长率降低0.02
         if (baseLevel < 1.02f) baseLevel = 1.02f;
         rewardCoins = 200 * Mathf.Pow(baseLevel, level);
         rewardContent.text = defaultText.Replace("%", MathTools.FormatNumber(rewardCoins));

@@ -87,10 +87,10 @@ public class GameManage : MonoBehaviour {
     // Use this for initialization
     void Start () {
         SoundManage.Instance.PlayMenuBGM();
-        RoloadHeroAndGems();
+        ReloadHeroAndGems();
     }
 
-    public void RoloadHeroAndGems()
+    public void ReloadHeroAndGems()
     {
         heroArray.Clear();
         gemArray.Clear();
@@ -321,36 +321,36 @@ public class GameManage : MonoBehaviour {
         menu.SceneIn();
     }
 
-    public Vector3 GetHeroPostion()
+    public Vector3 GetHeroPosition()
     {
         return hero.transform.position;
     }
 
-    public void MonsterDead(Vector3 postion, bool isCrit)
+    public void MonsterDead(Vector3 position, bool isCrit)
     {
         if (isCrit)
         {
             SoundManage.Instance.Crit();
-            CoinsAdd(postion, 10, 190, 1.9f, true);
+            CoinsAdd(position, 10, 190, 1.9f, true);
         }
         else
         {
             if (GlobalVariable.coinsFeastStatus)
             {
-                CoinsAdd(postion, 7, 133, 1.9f, false);
+                CoinsAdd(position, 7, 133, 1.9f, false);
             }
             else
             {
-                messagePool.Spawn("DeadTipsNormal", postion + new Vector3(0, 1f, 0), Quaternion.Euler(new Vector3(45, 0, 0))).GetComponent<AutoDespawn>().AutoHide(messagePool);
+                messagePool.Spawn("DeadTipsNormal", position + new Vector3(0, 1f, 0), Quaternion.Euler(new Vector3(45, 0, 0))).GetComponent<AutoDespawn>().AutoHide(messagePool);
             }
         }
     }
 
-    public void ItemDead(Vector3 postion, bool isCoins, bool isBox)
+    public void ItemDead(Vector3 position, bool isCoins, bool isBox)
     {
         if (isCoins)
         {
-            CoinsAdd(postion, isBox ? 100 : 20, isBox ? 1900 : 380, isBox ? 2f : 1.9f, false);
+            CoinsAdd(position, isBox ? 100 : 20, isBox ? 1900 : 380, isBox ? 2f : 1.9f, false);
         }
     }
 
@@ -359,13 +359,13 @@ public class GameManage : MonoBehaviour {
     /// level 3 on it pays basicCoins * coefficient^(level-2). For a crit at level 4 that is 190 *
     /// 1.9^2 ≈ 685.9.
     /// </summary>
-    private void CoinsAdd(Vector3 postion, int initialCoins, int basicCoins, float coefficient, bool isShowTitle)
+    private void CoinsAdd(Vector3 position, int initialCoins, int basicCoins, float coefficient, bool isShowTitle)
     {
         // The result is held in a double because the exponential growth soon goes past the int
         // range.
         double gotCoins = GlobalVariable.currentGameLevel > 1 ? (GlobalVariable.currentGameLevel == 2 ? basicCoins : basicCoins * Mathf.Pow(coefficient, GlobalVariable.currentGameLevel - 2)) : initialCoins;
 
-        messagePool.Spawn("DeadTipsCoins", postion + new Vector3(0, 1f, 0), Quaternion.Euler(new Vector3(0, 0, 0))).GetComponent<AutoDespawn>().AutoHideMove(messagePool, "+" + MathTools.FormatNumber(gotCoins), isShowTitle);
+        messagePool.Spawn("DeadTipsCoins", position + new Vector3(0, 1f, 0), Quaternion.Euler(new Vector3(0, 0, 0))).GetComponent<AutoDespawn>().AutoHideMove(messagePool, "+" + MathTools.FormatNumber(gotCoins), isShowTitle);
         GlobalVariable.player.playerCoins += gotCoins;
 
         meter.RefreshUI();
@@ -417,7 +417,7 @@ public class GameManage : MonoBehaviour {
         CheckUnlockHeroAndGem();
 
         GlobalVariable.currentGameLevel++;
-        meter.ResetPostion();
+        meter.ResetPosition();
         isCheckPoint = false;
     }
 
@@ -485,7 +485,7 @@ public class GameManage : MonoBehaviour {
             ItemManage.Instance.CreateBox();
             ResetItemRuneStatus();
             FogColorChange(true);
-            hero.ContiuneMove();
+            hero.ContinueMove();
         });
     }
 
@@ -661,18 +661,18 @@ public class GameManage : MonoBehaviour {
                 if (unlockList != null && unlockList.Count > 0)
                 {
                     unlockList.Add(new UnlockSkin(false, i));
-                    // Appending the index with "#" keeps the stored format that RoloadHeroAndGems
+                    // Appending the index with "#" keeps the stored format that ReloadHeroAndGems
                     // splits on. The reload stops the same gem from being unlocked twice.
                     GlobalVariable.player.playerJewelArray = GlobalVariable.player.playerJewelArray  + i + "#";
                     GameDataManger.SetPlayerInfo();
-                    RoloadHeroAndGems();
+                    ReloadHeroAndGems();
                 }
                 else
                 {
                     unlockList.Add(new UnlockSkin(false, i));
                     GlobalVariable.player.playerJewelArray = GlobalVariable.player.playerJewelArray + i + "#";
                     GameDataManger.SetPlayerInfo();
-                    RoloadHeroAndGems();
+                    ReloadHeroAndGems();
                 }
 
                 gameEvent.Find("Text").GetComponent<Text>().text = "New Gem Unlock";

@@ -376,7 +376,7 @@ public class HeroChange : MonoBehaviour {
             NativeInterface.TrackEvent(TrackEventID.InAppPurchase_completed, dic);
 
             GameDataManger.SetPlayerInfo();
-            GameManage.Instance.RoloadHeroAndGems();
+            GameManage.Instance.ReloadHeroAndGems();
             RefreshUI();
         }
     }

@@ -188,7 +188,7 @@ public class HeroController : MonoBehaviour {
         GetComponent<Animator>().SetBool("FootAttack", true);
     }
 
-    public void ContiuneMove()
+    public void ContinueMove()
     {
         GetComponent<Animator>().SetBool("FootAttack", false);
     }

@@ -43,7 +43,7 @@ public class ItemManage : MonoBehaviour {
         }
 
         float dt = Time.deltaTime;
-        Vector3 heroPos = GameManage.Instance.GetHeroPostion();
+        Vector3 heroPos = GameManage.Instance.GetHeroPosition();
         for (int i = items.Count - 1; i >= 0; i--)
         {
             Item it = items[i];
@@ -79,13 +79,13 @@ public class ItemManage : MonoBehaviour {
 
     public void CreateSprite()
     {
-        Vector3 heroPos = GameManage.Instance.GetHeroPostion();
+        Vector3 heroPos = GameManage.Instance.GetHeroPosition();
         Spawn("Sprite", heroPos + new Vector3(-4, 0, spriteDistance), 0);
     }
 
     public void CreateRuneItem()
     {
-        Spawn("Rune", GameManage.Instance.GetHeroPostion() + new Vector3(0, 0, itemDistance), 1);
+        Spawn("Rune", GameManage.Instance.GetHeroPosition() + new Vector3(0, 0, itemDistance), 1);
     }
 
     public void CreateBox()
@@ -93,7 +93,7 @@ public class ItemManage : MonoBehaviour {
         // Called from a camera tween that may finish after the run has ended.
         if (!GlobalVariable.isGameOver)
         {
-            Spawn("Box", GameManage.Instance.GetHeroPostion() + new Vector3(0, 0, itemDistance), 2);
+            Spawn("Box", GameManage.Instance.GetHeroPosition() + new Vector3(0, 0, itemDistance), 2);
         }
     }
 
@@ -109,12 +109,12 @@ public class ItemManage : MonoBehaviour {
 
     public void CreateDeadLine()
     {
-        Spawn("DeadLine", GameManage.Instance.GetHeroPostion(), 3);
+        Spawn("DeadLine", GameManage.Instance.GetHeroPosition(), 3);
     }
 
     Vector3 Marker(float z)
     {
-        Vector3 heroPos = GameManage.Instance.GetHeroPostion();
+        Vector3 heroPos = GameManage.Instance.GetHeroPosition();
         return new Vector3(heroPos.x, heroPos.y, z);
     }
 

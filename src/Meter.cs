@@ -27,7 +27,7 @@ public class Meter : MonoBehaviour {
         coinsText.text = MathTools.FormatNumber(GlobalVariable.player.playerCoins);
     }
 
-    public void ResetPostion()
+    public void ResetPosition()
     {
         progress.fillAmount = 0;
     }

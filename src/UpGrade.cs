@@ -42,7 +42,7 @@ public class UpGrade : MonoBehaviour
     //刷新可升级状态
     public void Refresh()
     {
-        CheckUpCreateStatus();
+        CheckUpGradeStatus();
     }
 
     //隐藏自己
@@ -105,17 +105,17 @@ public class UpGrade : MonoBehaviour
     public void UpGradeSkill()
     {
         // Uses the price at the current level, read before the level is raised.
-        double _upCreatePrice = GetUpGradePrice(upGradeIndex);
+        double _upGradePrice = GetUpGradePrice(upGradeIndex);
         // The check allows coins to reach exactly zero.
-        if (GlobalVariable.player.playerCoins >= _upCreatePrice)
+        if (GlobalVariable.player.playerCoins >= _upGradePrice)
         {
             coinAnimation.GetComponent<ParticleSystem>().Play();
-            GlobalVariable.player.playerCoins -= _upCreatePrice;
+            GlobalVariable.player.playerCoins -= _upGradePrice;
             // Level rises after the coins are taken, so the refreshes below show the next price.
             UpGradeLevel(upGradeIndex);
             //保存数据
             GameDataManger.SetPlayerInfo();
-            CheckUpCreateStatus();
+            CheckUpGradeStatus();
             //刷新升级界面
             RefreshInfo(upGradeIndex);
             //游戏中获得技能
@@ -139,7 +139,7 @@ public class UpGrade : MonoBehaviour
 
     #region 工具方法
     //检测升级状态
-    public void CheckUpCreateStatus()
+    public void CheckUpGradeStatus()
     {
         // The 4 is fixed and must match tips and the skill switches below.
         for (int i = 0; i < 4; i++)

@@ -40,7 +40,7 @@ public class Achievements : MonoBehaviour
         // as completedCondition.
         for (int i = 0; i < Config.achievementProperty.Count; i++)
         {
-            for (int q = Config.achievementProperty[i].completedCondition.Length, j = 0; j < q; j++)
+            for (int conditionCount = Config.achievementProperty[i].completedCondition.Length, j = 0; j < conditionCount; j++)
             {
                 GameObject _achievementItem = Instantiate(achievementItem);
                 // The id is type name plus tier index, for example ACHIEVEMENT_KILL0, and is used

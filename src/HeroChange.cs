@@ -96,14 +96,14 @@ public class HeroChange : MonoBehaviour {
             unlockPrice.text = "$ " + Config.heroProperty[heroShowIndex].unlockPrice;
 
             foreach (ParticleSystem light in lights) {
-                Color temp = GetColor(Config.heroProperty[heroShowIndex].heroLevel);
+                Color qualityColor = GetColor(Config.heroProperty[heroShowIndex].heroLevel);
                 // Lights that were semi-transparent keep their own alpha and take only the quality
                 // tint, so fades are not flattened to opaque.
                 if (light.startColor.a < 1) {
-                    light.startColor = new Color(temp.r, temp.g, temp.b, light.startColor.a);
+                    light.startColor = new Color(qualityColor.r, qualityColor.g, qualityColor.b, light.startColor.a);
                 }
                 else {
-                    light.startColor = temp;
+                    light.startColor = qualityColor;
                 }
             }
 

@@ -59,8 +59,8 @@ public class Menu : MonoBehaviour {
             GameDataManger.SetOffLineTime();
         }
         else {
-            System.DateTime player = GameDataManger.GetOffLineTime();
-            System.TimeSpan ts = System.DateTime.Now - player;
+            System.DateTime leaveTime = GameDataManger.GetOffLineTime();
+            System.TimeSpan ts = System.DateTime.Now - leaveTime;
             if (ts.TotalMinutes >= 5) {
                 int time = System.Convert.ToInt32(ts.TotalMinutes);
                 offLineBouns.GetComponent<OFFLineBouns>().RewardCoins(time);

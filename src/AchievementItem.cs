@@ -116,7 +116,7 @@ public class AchievementItem : MonoBehaviour
                 case AchievementType.ACHIEVEMENT_UPGRADE: _currentValue = GlobalVariable.achievement.achievement_upGrade; break;
             }
             // Progress can go above 1 when the counter passes the target; Image clamps fillAmount.
-            achievementProgress.fillAmount = ((float)_currentValue / (float)completedCondition);
+            achievementProgress.fillAmount = (float)_currentValue / completedCondition;
         }
     }
 

@@ -41,7 +41,7 @@ public class Pause : MonoBehaviour
                 ADInterface.ShowInterstitial();
             }
          
-        }); ;
+        });
     }
 
     //关闭Pause

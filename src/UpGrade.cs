@@ -130,7 +130,7 @@ public class UpGrade : MonoBehaviour
             }
             //检测成就状态
             GlobalVariable.achievement.achievement_upGrade++;
-            // 6 is passed through unchanged to CheckAchievement.
+            // 6 is the upgrade achievement, ACHIEVEMENT_UPGRADE.
             GameManage.Instance.CheckAchievement(6);
             GameDataManger.SetAchievement();
         }
@@ -229,9 +229,8 @@ public class UpGrade : MonoBehaviour
         double _price = 0;
         switch (index)
         {
-            // Price is 200 for levels 1 and 2, since 1.5^1 is 1.5 and 200 * 1.5 is 300 at level 2?
-            // No: at level 2 it is 300, and at level 5 it is 200 * 1.5^4 = 1012.5. Crit starts at
-            // 400.
+            // Price is 200 at level 1 and grows by half each level: 300 at level 2 and
+            // 200 * 1.5^4 = 1012.5 at level 5. Crit starts at 400.
             case 0: _price = GlobalVariable.player.playerDamageLevel >= 2 ? 200 * Mathf.Pow(1.5f, GlobalVariable.player.playerDamageLevel - 1) : 200; break;
             case 1: _price = GlobalVariable.player.playerDisatanceLevel >= 2? 200 * Mathf.Pow(1.5f, GlobalVariable.player.playerDisatanceLevel - 1) : 200; break;
             case 2: _price = GlobalVariable.player.playerTimeLevel >= 2 ? 200 * Mathf.Pow(1.5f, GlobalVariable.player.playerTimeLevel - 1) : 200; break;
